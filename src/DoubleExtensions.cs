@@ -1,0 +1,53 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using System.Linq;
+
+namespace System
+{
+    public static class DoubleExtensions
+    {
+        public unsafe static Int16[] ToShorts(this Double value) { return new Double[] { value }.ToShorts(); }
+
+        /// <summary>
+        /// Each double becomes four 16-bit words copied from its raw memory in machine byte order.
+        /// For example, 2 doubles give 8 shorts.
+        /// </summary>
+        public unsafe static Int16[] ToShorts(this System.Collections.Generic.IEnumerable<Double> array)
+        {
+            Check.NotNull(array, nameof(array));
+
+            var srcInt32s = array.ToArray();
+            var result = new Int16[srcInt32s.Length * 4];
+
+            unsafe
+            {
+                fixed (double* p = srcInt32s)
+                {
+                    Marshal.Copy(new IntPtr(p), result, 0, result.Length);
+                    return result;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The result holds four words per input double.
+        /// </summary>
+        public unsafe static UInt16[] ToUShorts(this System.Collections.Generic.IEnumerable<Double> array)
+        {
+            Check.NotNull(array, nameof(array));
+
+            var srcInt32s = array.ToArray();
+            var result = new UInt16[srcInt32s.Length * 4];
+
+            unsafe
+            {
+                fixed (UInt16* p = result)
+                {
+                    Marshal.Copy(srcInt32s, 0, new IntPtr(p), srcInt32s.Length);
+                    return result;
+                }
+            }
+        }
+    }
+}

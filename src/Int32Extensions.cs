@@ -1,0 +1,53 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using System.Linq;
+
+namespace System
+{
+    public static class Int32Extensions
+    {
+        public unsafe static Int16[] ToShorts(this Int32 value) { return new Int32[] { value }.ToShorts(); }
+
+        /// <summary>
+        /// Each Int32 becomes two words in machine byte order. On little-endian hardware the low
+        /// word comes first, so 0x00020001 gives {1, 2}.
+        /// </summary>
+        public unsafe static Int16[] ToShorts(this System.Collections.Generic.IEnumerable<Int32> array)
+        {
+            Check.NotNull(array, nameof(array));
+
+            var srcInt32s = array.ToArray();
+            var result = new Int16[srcInt32s.Length * 2];
+
+            unsafe
+            {
+                fixed (Int32* p = srcInt32s)
+                {
+                    Marshal.Copy(new IntPtr(p), result, 0, result.Length);
+                    return result;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The result holds two words per input Int32.
+        /// </summary>
+        public unsafe static UInt16[] ToUShorts(this System.Collections.Generic.IEnumerable<Int32> array)
+        {
+            Check.NotNull(array, nameof(array));
+
+            var srcInt32s = array.ToArray();
+            var result = new UInt16[srcInt32s.Length * 2];
+
+            unsafe
+            {
+                fixed (UInt16* p = result)
+                {
+                    Marshal.Copy(srcInt32s, 0, new IntPtr(p), srcInt32s.Length);
+                    return result;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using System.Linq;
+
+namespace System
+{
+    public static class Int64Extensions
+    {
+        public unsafe static Int16[] ToShorts(this Int64 value) { return new Int64[] { value }.ToShorts(); }
+
+        /// <summary>
+        /// Each Int64 becomes four words in machine byte order, with the least significant word
+        /// first on little-endian hardware.
+        /// </summary>
+        public unsafe static Int16[] ToShorts(this IEnumerable<Int64> array)
+        {
+            Check.NotNull(array, nameof(array));
+
+            var srcInt32s = array.ToArray();
+            var result = new Int16[srcInt32s.Length * 4];
+
+            unsafe
+            {
+                fixed (long* p = srcInt32s)
+                {
+                    Marshal.Copy(new IntPtr(p), result, 0, result.Length);
+                    return result;
+                }
+            }
+        }
+    }
+}

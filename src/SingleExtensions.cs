@@ -1,0 +1,53 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using System.Linq;
+
+namespace System
+{
+    public static class SingleExtensions
+    {
+        public unsafe static Int16[] ToShorts(this Single value) { return new Single[] { value }.ToShorts(); }
+
+        /// <summary>
+        /// Each single becomes two words in machine byte order, with the low word first on
+        /// little-endian hardware.
+        /// </summary>
+        public unsafe static Int16[] ToShorts(this System.Collections.Generic.IEnumerable<Single> array)
+        {
+            Check.NotNull(array, nameof(array));
+
+            var srcInt32s = array.ToArray();
+            var result = new Int16[srcInt32s.Length * 2];
+
+            unsafe
+            {
+                fixed (Single* p = srcInt32s)
+                {
+                    Marshal.Copy(new IntPtr(p), result, 0, result.Length);
+                    return result;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The result holds two words per input single.
+        /// </summary>
+        public unsafe static UInt16[] ToUShorts(this System.Collections.Generic.IEnumerable<Single> array)
+        {
+            Check.NotNull(array, nameof(array));
+
+            var srcInt32s = array.ToArray();
+            var result = new UInt16[srcInt32s.Length * 2];
+
+            unsafe
+            {
+                fixed (UInt16* p = result)
+                {
+                    Marshal.Copy(srcInt32s, 0, new IntPtr(p), srcInt32s.Length);
+                    return result;
+                }
+            }
+        }
+    }
+}
