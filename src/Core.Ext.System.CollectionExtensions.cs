@@ -12,6 +12,25 @@ namespace System
             return source == null || !(source.Count > 0);
         }
 
+        /// <summary>
+        /// 判断序列是否为null或不含任何元素
+        /// </summary>
+        public static bool IsNullOrEmpty<T>(this IEnumerable<T> source)
+        {
+            return source == null || !source.Any();
+        }
+
+        /// <summary>
+        /// 按顺序对序列中的每个元素执行指定动作
+        /// </summary>
+        public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
+        {
+            foreach (var item in source)
+            {
+                action(item);
+            }
+        }
+
         public static bool AddIfNotContains<T>(this ICollection<T> source, T item)
         {
             Check.NotNull(source, nameof(source));

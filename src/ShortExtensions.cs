@@ -68,6 +68,10 @@ namespace System
         public static Int16 SetInteger(this Int16 value, Int32 start, Int32 bitCount, Int32 data)
         {
             Check.Range(nameof(start), start, 0, 15, true, true);
+            if (start + bitCount > 16)
+            {
+                throw new ArgumentOutOfRangeException($"输入值组合超出范围{nameof(start)}:{start},{nameof(bitCount)}:{bitCount}");
+            }
 
             if (data > Math.Pow(2, bitCount) - 1)
             {
