@@ -12,7 +12,7 @@ namespace ProofsAndAlgorithms.Tests
             var (_, result) = await Task.Factory.StartNewCancellable(source => 42, 5000);
             var (token, waited) = await Task.Factory.StartNewCancellable(source => { source.Token.WaitHandle.WaitOne(); }, 200);
 
-            Assert.Equal(42, result.Result);
+            Assert.Equal(42, await result);
             Assert.True(token.IsCancellationRequested);
             Assert.False(waited.IsFaulted);
         }
