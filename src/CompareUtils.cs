@@ -20,8 +20,8 @@ namespace System
         /// </summary>
         public static Boolean Compare(String file1, String file2)
         {
-            var fs1 = new FileStream(file1, FileMode.Open, FileAccess.Read, FileShare.Read);
-            var fs2 = new FileStream(file2, FileMode.Open, FileAccess.Read, FileShare.Read);
+            using var fs1 = new FileStream(file1, FileMode.Open, FileAccess.Read, FileShare.Read);
+            using var fs2 = new FileStream(file2, FileMode.Open, FileAccess.Read, FileShare.Read);
 
             var md1 = fs1.GetMD5();
             var md2 = fs2.GetMD5();

@@ -20,6 +20,7 @@ namespace System
             var srcInt32s = array.ToArray();
             var result = new Int16[srcInt32s.Length * 4];
 
+            if (result.Length == 0) return result;
             unsafe
             {
                 fixed (long* p = srcInt32s)

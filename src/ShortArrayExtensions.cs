@@ -32,6 +32,7 @@ namespace System
             var srcInt16s = array.ToArray();
             var result = new Byte[srcInt16s.Length * 2];
 
+            if (result.Length == 0) return result;
             unsafe
             {
                 fixed (short* p = srcInt16s)
@@ -68,6 +69,7 @@ namespace System
             }
 
             var result = new Int32[resultInt16s.Length / bytesPerInt32];
+            if (result.Length == 0) return result;
             unsafe
             {
                 fixed (short* p = resultInt16s)
@@ -101,6 +103,7 @@ namespace System
             }
 
             var result = new UInt32[resultInt16s.Length / bytesPerInt32];
+            if (result.Length == 0) return result;
             unsafe
             {
                 fixed (uint* p = result)
@@ -135,6 +138,7 @@ namespace System
             }
 
             var result = new Int64[resultInt16s.Length / bytesPerInt32];
+            if (result.Length == 0) return result;
             unsafe
             {
                 fixed (short* p = resultInt16s)
@@ -168,6 +172,7 @@ namespace System
             }
 
             var result = new UInt64[resultInt16s.Length / bytesPerUInt64];
+            if (result.Length == 0) return result;
             unsafe
             {
                 fixed (ulong* p = result)
@@ -188,6 +193,7 @@ namespace System
             UInt16[] resultInt16s;
             short[] srcInt16s = array.ToArray();
             resultInt16s = new UInt16[srcInt16s.Length];
+            if (resultInt16s.Length == 0) return resultInt16s;
             unsafe
             {
                 fixed (UInt16* p = resultInt16s)
@@ -222,6 +228,7 @@ namespace System
             }
 
             var result = new Single[resultInt16s.Length / bytesPerSingle];
+            if (result.Length == 0) return result;
             unsafe
             {
                 fixed (short* p = resultInt16s)
@@ -256,6 +263,7 @@ namespace System
             }
 
             var result = new Double[resultInt16s.Length / bytesPerInt32];
+            if (result.Length == 0) return result;
             unsafe
             {
                 fixed (short* p = resultInt16s)
@@ -271,7 +279,7 @@ namespace System
         /// </summary>
         public static String GetMD5(this Byte[] data)
         {
-            var md5 = new MD5CryptoServiceProvider();
+            using var md5 = new MD5CryptoServiceProvider();
             var result = BitConverter.ToString(md5.ComputeHash(data));
             return result.Replace("-", "");
         }

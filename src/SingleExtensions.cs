@@ -20,6 +20,7 @@ namespace System
             var srcInt32s = array.ToArray();
             var result = new Int16[srcInt32s.Length * 2];
 
+            if (result.Length == 0) return result;
             unsafe
             {
                 fixed (Single* p = srcInt32s)
@@ -40,6 +41,7 @@ namespace System
             var srcInt32s = array.ToArray();
             var result = new UInt16[srcInt32s.Length * 2];
 
+            if (result.Length == 0) return result;
             unsafe
             {
                 fixed (UInt16* p = result)

@@ -36,6 +36,7 @@ namespace System
             //新建一个short类型的数组
             var result = new Int16[value.Length * sizeof(uint) / 2];
 
+            if (result.Length == 0) return result;
             // The array is pinned so its raw memory can be copied word by word.
             fixed (uint* p = value)
             {
@@ -61,6 +62,7 @@ namespace System
             //新建一个short类型的数组
             var result = new Int16[value.Length * sizeof(uint) / 2];
 
+            if (result.Length == 0) return result.ToUShorts();
             fixed (uint* p = value)
             {
                 //复制uint[]到short[]

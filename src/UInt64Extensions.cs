@@ -33,6 +33,7 @@ namespace System
             //新建一个补码类型的数组
             var result = new Int16[value.Length * sizeof(ulong) / 2];
 
+            if (result.Length == 0) return result;
             fixed (ulong* p = value)
             {
                 //复制ulong[]到short[]

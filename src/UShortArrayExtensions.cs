@@ -42,6 +42,7 @@ namespace System
 
             //新建一个byte类型的数组
             var result = new byte[value.Length * sizeof(UInt16)];
+            if (result.Length == 0) return result;
             // Two bytes per word in memory order, so {0x1234} gives {0x34, 0x12} on a
             // little-endian host.
             fixed (UInt16* p = value)
@@ -72,6 +73,7 @@ namespace System
             //新建一个int类型的数组
             var result = new int[arry.Length / size];
 
+            if (result.Length == 0) return result;
             fixed (UInt16* p = arry)
             {
                 // On a little-endian host the first word of each pair is the low half, so {1, 2}
@@ -99,6 +101,7 @@ namespace System
             //新建一个long类型的数组
             var result = new long[arry.Length / size];
 
+            if (result.Length == 0) return result;
             fixed (UInt16* p = arry)
             {
                 //复制ushort[]到long[]
@@ -119,6 +122,7 @@ namespace System
             //新建一个short类型的数组
             var result = new Int16[value.Length];
 
+            if (result.Length == 0) return result;
             // Bits are copied unchanged, so 0xFFFF becomes -1 and anything above 32767 turns
             // negative.
             fixed (UInt16* p = value)

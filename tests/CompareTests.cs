@@ -32,6 +32,7 @@ namespace ProofsAndAlgorithms.Tests
         {
             Assert.True(CompareUtils.CompareFolder(_left, _right));
             Assert.True(CompareUtils.Compare(new byte[] { 1 }, new byte[] { 1 }));
+            new FileStream(Path.Combine(_left, "a.bin"), FileMode.Open, FileAccess.Write, FileShare.None).Dispose();
 
             File.WriteAllBytes(Path.Combine(_right, "sub", "b.bin"), new byte[] { 5 });
 

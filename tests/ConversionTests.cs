@@ -21,6 +21,16 @@ namespace ProofsAndAlgorithms.Tests
             Assert.Equal(new short[] { 0x0101 }, new[] { true, false, false, false, false, false, false, false, true }.ToShorts());
             Assert.Equal(new short[] { 0x0201, 3 }, new byte[] { 1, 2, 3 }.ToShorts());
             Assert.Empty(new byte[0].ToShorts());
+            Assert.Empty(new int[0].ToShorts());
+            Assert.Empty(new int[0].ToUShorts());
+            Assert.Empty(new long[0].ToShorts());
+            Assert.Empty(new uint[0].ToShorts());
+            Assert.Empty(new uint[0].ToUShorts());
+            Assert.Empty(new ulong[0].ToShorts());
+            Assert.Empty(new float[0].ToShorts());
+            Assert.Empty(new float[0].ToUShorts());
+            Assert.Empty(new double[0].ToShorts());
+            Assert.Empty(new double[0].ToUShorts());
         }
 
         [Fact]
@@ -42,6 +52,21 @@ namespace ProofsAndAlgorithms.Tests
             Assert.Equal(new byte[] { 1, 0, 2, 0 }, words.ToBytes());
             Assert.True(words.ToBools()[0]);
             Assert.Equal(new[] { 7L }, 7L.ToShorts().ToUShorts().ToInt64s());
+
+            var noShorts = new short[0];
+            var noUShorts = new ushort[0];
+            Assert.Empty(noShorts.ToBools());
+            Assert.Empty(noShorts.ToInt32s());
+            Assert.Empty(noShorts.ToUInt32s());
+            Assert.Empty(noShorts.ToInt64s());
+            Assert.Empty(noShorts.ToUInt64s());
+            Assert.Empty(noShorts.ToUShorts());
+            Assert.Empty(noShorts.ToSingles());
+            Assert.Empty(noShorts.ToDoubles());
+            Assert.Empty(noUShorts.ToBools());
+            Assert.Empty(noUShorts.ToInt32s());
+            Assert.Empty(noUShorts.ToInt64s());
+            Assert.Empty(noUShorts.ToShorts());
         }
 
         [Fact]

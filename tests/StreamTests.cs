@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -8,6 +9,13 @@ namespace ProofsAndAlgorithms.Tests
 {
     public class StreamTests
     {
+        private class OneByteAtATimeStream : MemoryStream
+        {
+            public OneByteAtATimeStream(byte[] buffer) : base(buffer) { }
+            public override int Read(byte[] buffer, int offset, int count) => base.Read(buffer, offset, Math.Min(count, 1));
+            public override int Read(Span<byte> buffer) => base.Read(buffer[..Math.Min(buffer.Length, 1)]);
+        }
+
         [Fact]
         public void WordStreamReadsBackWhatWasWritten()
         {
@@ -66,6 +74,11 @@ namespace ProofsAndAlgorithms.Tests
             Assert.Throws<Exception>(() => stream.WriteString("ABCDE", 2));
             Assert.Throws<ArgumentOutOfRangeException>(() => stream.Seek(-2, SeekOrigin.Current));
             Assert.Equal(1, stream.Position);
+
+            stream.Seek(3, SeekOrigin.Begin);
+            stream.Init(new short[] { 9 });
+            Assert.Equal(1, stream.Position);
+            Assert.False(stream.TryRead(out short _));
         }
 
         [Fact]
@@ -91,6 +104,27 @@ namespace ProofsAndAlgorithms.Tests
 
             Assert.Equal(2, stream.Position);
             Assert.Equal(new short[] { 1, 0x12, 4 }, stream.ToArray());
+
+            stream.Seek(0, SeekOrigin.End);
+            stream.Write(bits => bits.WriteBools(true));
+            Assert.Equal(new short[] { 1, 0x12, 4, 1 }, stream.ToArray());
+        }
+
+        [Fact]
+        public async Task TryReadWaitingOnAWriteSeesTheEndTheWriteMade()
+        {
+            var stream = new ShortMemoryStream(new short[] { 1 });
+            Thread readerThread = null;
+            Task<bool> reader = null;
+
+            stream.Write(bits =>
+            {
+                reader = Task.Factory.StartNew(() => { readerThread = Thread.CurrentThread; return stream.TryRead(out short _); }, TaskCreationOptions.LongRunning);
+                while (readerThread == null || !readerThread.ThreadState.HasFlag(ThreadState.WaitSleepJoin)) Thread.Yield();
+            });
+
+            Assert.False(await reader);
+            Assert.Equal(1, stream.Length);
         }
 
         [Fact]
@@ -172,6 +206,11 @@ namespace ProofsAndAlgorithms.Tests
             stream.Position = 0;
             Assert.Equal(-7, stream.ReadInt32());
             Assert.Equal(long.MaxValue, stream.ReadInt64());
+
+            var trickle = new OneByteAtATimeStream(stream.ToArray());
+            Assert.Equal(-7, trickle.ReadInt32());
+            Assert.Equal(long.MaxValue, trickle.ReadInt64());
+            Assert.Throws<EndOfStreamException>(() => new OneByteAtATimeStream(new byte[3]).ReadInt32());
 
             var copy = new MemoryStream();
             await StreamExtensions.CopyToAsync(stream, copy, default);

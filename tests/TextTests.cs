@@ -17,6 +17,10 @@ namespace ProofsAndAlgorithms.Tests
             Assert.Equal("Hello", "Hello".GetUShorts().GetString());
             Assert.Equal(new short[] { 0x4241, 0x2020, 0x2020, 0x2020 }, padded);
             Assert.Equal("AB      ", padded.GetString(null, false));
+            Assert.Empty("".GetShorts());
+            Assert.Empty(((string)null).GetUShorts());
+            Assert.Equal("", new short[0].GetString());
+            Assert.Equal("", new ushort[0].GetString());
         }
 
         [Fact]

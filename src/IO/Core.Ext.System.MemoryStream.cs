@@ -125,15 +125,15 @@ namespace System.IO
 
         public bool TryRead(out T value)
         {
-            // Position equal to Length means there is nothing left to read.
-            if (Position == Length)
-            {
-                value = default(T);
-                return false;
-            }
-
             lock (_lock)
             {
+                // Position equal to Length means there is nothing left to read.
+                if (Position == Length)
+                {
+                    value = default(T);
+                    return false;
+                }
+
                 value = _buffer[Position];
                 Position++;
                 return true;

@@ -91,9 +91,11 @@ public abstract class MemoryStream<T, TBitMemoryStream> where TBitMemoryStream :
     public void Init(IEnumerable<T> buffer)
     {
         // The buffer is taken at exactly the source size, so the first write past the end triggers
-        // growth. Position is left unchanged.
+        // growth. Position is left unchanged unless it lies past the new data, where it moves to
+        // the end.
         _buffer = buffer.ToArray();
         Length = buffer.Count();
+        if (Position > Length) Position = Length;
     }
 
     /// <summary>
@@ -152,14 +154,14 @@ public abstract class MemoryStream<T, TBitMemoryStream> where TBitMemoryStream :
     /// <returns></returns>
     public bool TryRead(out T value)
     {
-        if (Position == Length)
-        {
-            value = default;
-            return false;
-        }
-
         lock (_sync)
         {
+            if (Position == Length)
+            {
+                value = default;
+                return false;
+            }
+
             // The element at Position is consumed and Position then advances by one.
             value = _buffer[Position];
             Position++;
@@ -257,9 +259,10 @@ public abstract class MemoryStream<T, TBitMemoryStream> where TBitMemoryStream :
         lock (_sync)
         {
             var bitStream = new TBitMemoryStream();
-            // The word at the current position is loaded into a bit view, changed by the action,
-            // and written back to the same slot. This advances Position by one.
-            bitStream.Init(_buffer[Position]);
+            // The word at the current position (default(T) past the buffer's end) is loaded into a
+            // bit view, changed by the action, and written back to the same slot. This advances
+            // Position by one.
+            bitStream.Init(Position < _buffer.Length ? _buffer[Position] : default);
             action(bitStream);
             Write(bitStream.Value);
         }

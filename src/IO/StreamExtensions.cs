@@ -80,9 +80,9 @@ namespace System.IO
         public static long ReadInt64(this Stream stream)
         {
             byte[] bytes = new byte[8];
-            // The byte count returned by Read is not checked. On a short read, the missing bytes
-            // remain zero.
-            stream.Read(bytes, 0, bytes.Length);
+            // Reads until all 8 bytes are in, and throws EndOfStreamException if the stream ends
+            // first.
+            stream.ReadExactly(bytes, 0, bytes.Length);
             return BitConverter.ToInt64(bytes, 0);
         }
 
@@ -106,7 +106,7 @@ namespace System.IO
         public static int ReadInt32(this Stream stream)
         {
             byte[] bytes = new byte[4];
-            stream.Read(bytes, 0, bytes.Length);
+            stream.ReadExactly(bytes, 0, bytes.Length);
             return BitConverter.ToInt32(bytes, 0);
         }
 
@@ -117,7 +117,7 @@ namespace System.IO
         /// <returns></returns>
         public static string GetMD5(this Stream stream)
         {
-            var md5 = new MD5CryptoServiceProvider();
+            using var md5 = new MD5CryptoServiceProvider();
             // ComputeHash reads from the current position to the end, so the stream is not rewound
             // here.
             var hash = BitConverter.ToString(md5.ComputeHash(stream));

@@ -55,6 +55,7 @@ namespace System.Text
 
             //新建short类型的数组
             var result = new Int16[bytes.Length / 2];
+            if (result.Length == 0) return result;
 
             // Byte pairs become words in memory order. On a little-endian host the first character
             // sits in the low byte, so "AB" gives 0x4241.
@@ -76,8 +77,8 @@ namespace System.Text
         /// <returns>返回一个字符串</returns>
         public static unsafe string GetString(this Int16[] shortBuffer, Encoding encoding = null, bool isTrimEnd = true, char trimChar = ' ')
         {
-            // A null buffer gives an empty string.
-            if (shortBuffer == null)
+            // A null or empty buffer gives an empty string.
+            if (shortBuffer == null || shortBuffer.Length == 0)
                 return string.Empty;
             encoding = encoding ?? Encoding.ASCII;
             fixed (Int16* p = shortBuffer)

@@ -31,8 +31,8 @@ namespace System.Text
         /// <returns>返回一个字符串</returns>
         public static unsafe string GetString(this UInt16[] ushortBuffer, Encoding encoding = null, bool isTrimEnd = true, char trimChar = ' ')
         {
-            // A null buffer gives an empty string.
-            if (ushortBuffer == null)
+            // A null or empty buffer gives an empty string.
+            if (ushortBuffer == null || ushortBuffer.Length == 0)
                 return string.Empty;
             encoding = encoding ?? Encoding.ASCII;
             fixed (UInt16* p = ushortBuffer)
