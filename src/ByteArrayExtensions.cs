@@ -20,14 +20,14 @@ namespace System
 
             var srcBytes = array.ToArray();
             byte[] resultBytes;
-            Int32 bytesCount = 2;
-            Int32 diff = srcBytes.Length % bytesCount;
+            Int32 bytesPerShort = 2;
+            Int32 diff = srcBytes.Length % bytesPerShort;
 
             // An odd byte count is padded with one zero byte, so 3 bytes become 4 bytes and give 2
             // shorts. The last short then has a zero high byte.
             if (diff != 0)
             {
-                resultBytes = new byte[srcBytes.Length + bytesCount - diff];
+                resultBytes = new byte[srcBytes.Length + bytesPerShort - diff];
                 Array.Copy(srcBytes, resultBytes, srcBytes.Length);
             }
             else
@@ -35,7 +35,7 @@ namespace System
                 resultBytes = srcBytes;
             }
 
-            var result = new Int16[resultBytes.Length / bytesCount];
+            var result = new Int16[resultBytes.Length / bytesPerShort];
             unsafe
             {
                 fixed (byte* p = resultBytes)

@@ -17,13 +17,13 @@ namespace System
         {
             Check.NotNull(array, nameof(array));
 
-            var srcInt32s = array.ToArray();
-            var result = new Int16[srcInt32s.Length * 4];
+            var srcDoubles = array.ToArray();
+            var result = new Int16[srcDoubles.Length * 4];
 
             if (result.Length == 0) return result;
             unsafe
             {
-                fixed (double* p = srcInt32s)
+                fixed (double* p = srcDoubles)
                 {
                     Marshal.Copy(new IntPtr(p), result, 0, result.Length);
                     return result;
@@ -38,15 +38,15 @@ namespace System
         {
             Check.NotNull(array, nameof(array));
 
-            var srcInt32s = array.ToArray();
-            var result = new UInt16[srcInt32s.Length * 4];
+            var srcDoubles = array.ToArray();
+            var result = new UInt16[srcDoubles.Length * 4];
 
             if (result.Length == 0) return result;
             unsafe
             {
                 fixed (UInt16* p = result)
                 {
-                    Marshal.Copy(srcInt32s, 0, new IntPtr(p), srcInt32s.Length);
+                    Marshal.Copy(srcDoubles, 0, new IntPtr(p), srcDoubles.Length);
                     return result;
                 }
             }

@@ -17,13 +17,13 @@ namespace System
         {
             Check.NotNull(array, nameof(array));
 
-            var srcInt32s = array.ToArray();
-            var result = new Int16[srcInt32s.Length * 4];
+            var srcInt64s = array.ToArray();
+            var result = new Int16[srcInt64s.Length * 4];
 
             if (result.Length == 0) return result;
             unsafe
             {
-                fixed (long* p = srcInt32s)
+                fixed (long* p = srcInt64s)
                 {
                     Marshal.Copy(new IntPtr(p), result, 0, result.Length);
                     return result;

@@ -15,9 +15,9 @@ namespace System
         {
             Check.NotNull(array, nameof(array));
 
-            var srcInt16s = new BitArray(array.ToBytes());
-            var result = new Boolean[srcInt16s.Count];
-            srcInt16s.CopyTo(result, 0);
+            var bits = new BitArray(array.ToBytes());
+            var result = new Boolean[bits.Count];
+            bits.CopyTo(result, 0);
             return result;
         }
 
@@ -53,14 +53,14 @@ namespace System
 
             short[] srcInt16s = array.ToArray();
             Int16[] resultInt16s;
-            Int32 bytesPerInt32 = 2;
-            Int32 diff = srcInt16s.Length % bytesPerInt32;
+            Int32 shortsPerInt32 = 2;
+            Int32 diff = srcInt16s.Length % shortsPerInt32;
 
             // An odd word count is padded with a zero word, so the last Int32 has a zero high half
             // and a single word keeps its value unsigned.
             if (diff != 0)
             {
-                resultInt16s = new Int16[srcInt16s.Length + bytesPerInt32 - diff];
+                resultInt16s = new Int16[srcInt16s.Length + shortsPerInt32 - diff];
                 Array.Copy(srcInt16s, resultInt16s, srcInt16s.Length);
             }
             else
@@ -68,7 +68,7 @@ namespace System
                 resultInt16s = srcInt16s;
             }
 
-            var result = new Int32[resultInt16s.Length / bytesPerInt32];
+            var result = new Int32[resultInt16s.Length / shortsPerInt32];
             if (result.Length == 0) return result;
             unsafe
             {
@@ -89,12 +89,12 @@ namespace System
 
             short[] srcInt16s = array.ToArray();
             Int16[] resultInt16s;
-            Int32 bytesPerInt32 = 2;
-            Int32 diff = srcInt16s.Length % bytesPerInt32;
+            Int32 shortsPerInt32 = 2;
+            Int32 diff = srcInt16s.Length % shortsPerInt32;
 
             if (diff != 0)
             {
-                resultInt16s = new Int16[srcInt16s.Length + bytesPerInt32 - diff];
+                resultInt16s = new Int16[srcInt16s.Length + shortsPerInt32 - diff];
                 Array.Copy(srcInt16s, resultInt16s, srcInt16s.Length);
             }
             else
@@ -102,7 +102,7 @@ namespace System
                 resultInt16s = srcInt16s;
             }
 
-            var result = new UInt32[resultInt16s.Length / bytesPerInt32];
+            var result = new UInt32[resultInt16s.Length / shortsPerInt32];
             if (result.Length == 0) return result;
             unsafe
             {
@@ -124,12 +124,12 @@ namespace System
 
             short[] srcInt16s = array.ToArray();
             Int16[] resultInt16s;
-            Int32 bytesPerInt32 = 4;
-            Int32 diff = srcInt16s.Length % bytesPerInt32;
+            Int32 shortsPerInt64 = 4;
+            Int32 diff = srcInt16s.Length % shortsPerInt64;
 
             if (diff != 0)
             {
-                resultInt16s = new Int16[srcInt16s.Length + bytesPerInt32 - diff];
+                resultInt16s = new Int16[srcInt16s.Length + shortsPerInt64 - diff];
                 Array.Copy(srcInt16s, resultInt16s, srcInt16s.Length);
             }
             else
@@ -137,7 +137,7 @@ namespace System
                 resultInt16s = srcInt16s;
             }
 
-            var result = new Int64[resultInt16s.Length / bytesPerInt32];
+            var result = new Int64[resultInt16s.Length / shortsPerInt64];
             if (result.Length == 0) return result;
             unsafe
             {
@@ -158,12 +158,12 @@ namespace System
 
             short[] srcInt16s = array.ToArray();
             Int16[] resultInt16s;
-            Int32 bytesPerUInt64 = 4;
-            Int32 diff = srcInt16s.Length % bytesPerUInt64;
+            Int32 shortsPerUInt64 = 4;
+            Int32 diff = srcInt16s.Length % shortsPerUInt64;
 
             if (diff != 0)
             {
-                resultInt16s = new Int16[srcInt16s.Length + bytesPerUInt64 - diff];
+                resultInt16s = new Int16[srcInt16s.Length + shortsPerUInt64 - diff];
                 Array.Copy(srcInt16s, resultInt16s, srcInt16s.Length);
             }
             else
@@ -171,7 +171,7 @@ namespace System
                 resultInt16s = srcInt16s;
             }
 
-            var result = new UInt64[resultInt16s.Length / bytesPerUInt64];
+            var result = new UInt64[resultInt16s.Length / shortsPerUInt64];
             if (result.Length == 0) return result;
             unsafe
             {
@@ -189,19 +189,17 @@ namespace System
         /// </summary>
         public static UInt16[] ToUShorts(this System.Collections.Generic.IEnumerable<Int16> array)
         {
-
-            UInt16[] resultInt16s;
             short[] srcInt16s = array.ToArray();
-            resultInt16s = new UInt16[srcInt16s.Length];
-            if (resultInt16s.Length == 0) return resultInt16s;
+            var result = new UInt16[srcInt16s.Length];
+            if (result.Length == 0) return result;
             unsafe
             {
-                fixed (UInt16* p = resultInt16s)
+                fixed (UInt16* p = result)
                 {
                     Marshal.Copy(srcInt16s, 0, new IntPtr(p), srcInt16s.Length);
                 }
             }
-            return resultInt16s;
+            return result;
         }
 
         /// <summary>
@@ -214,12 +212,12 @@ namespace System
 
             short[] srcInt16s = array.ToArray();
             Int16[] resultInt16s;
-            Int32 bytesPerSingle = 2;
-            Int32 diff = srcInt16s.Length % bytesPerSingle;
+            Int32 shortsPerSingle = 2;
+            Int32 diff = srcInt16s.Length % shortsPerSingle;
 
             if (diff != 0)
             {
-                resultInt16s = new Int16[srcInt16s.Length + bytesPerSingle - diff];
+                resultInt16s = new Int16[srcInt16s.Length + shortsPerSingle - diff];
                 Array.Copy(srcInt16s, resultInt16s, srcInt16s.Length);
             }
             else
@@ -227,7 +225,7 @@ namespace System
                 resultInt16s = srcInt16s;
             }
 
-            var result = new Single[resultInt16s.Length / bytesPerSingle];
+            var result = new Single[resultInt16s.Length / shortsPerSingle];
             if (result.Length == 0) return result;
             unsafe
             {
@@ -249,12 +247,12 @@ namespace System
 
             short[] srcInt16s = array.ToArray();
             Int16[] resultInt16s;
-            Int32 bytesPerInt32 = 4;
-            Int32 diff = srcInt16s.Length % bytesPerInt32;
+            Int32 shortsPerDouble = 4;
+            Int32 diff = srcInt16s.Length % shortsPerDouble;
 
             if (diff != 0)
             {
-                resultInt16s = new Int16[srcInt16s.Length + bytesPerInt32 - diff];
+                resultInt16s = new Int16[srcInt16s.Length + shortsPerDouble - diff];
                 Array.Copy(srcInt16s, resultInt16s, srcInt16s.Length);
             }
             else
@@ -262,7 +260,7 @@ namespace System
                 resultInt16s = srcInt16s;
             }
 
-            var result = new Double[resultInt16s.Length / bytesPerInt32];
+            var result = new Double[resultInt16s.Length / shortsPerDouble];
             if (result.Length == 0) return result;
             unsafe
             {

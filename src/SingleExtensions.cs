@@ -17,13 +17,13 @@ namespace System
         {
             Check.NotNull(array, nameof(array));
 
-            var srcInt32s = array.ToArray();
-            var result = new Int16[srcInt32s.Length * 2];
+            var srcSingles = array.ToArray();
+            var result = new Int16[srcSingles.Length * 2];
 
             if (result.Length == 0) return result;
             unsafe
             {
-                fixed (Single* p = srcInt32s)
+                fixed (Single* p = srcSingles)
                 {
                     Marshal.Copy(new IntPtr(p), result, 0, result.Length);
                     return result;
@@ -38,15 +38,15 @@ namespace System
         {
             Check.NotNull(array, nameof(array));
 
-            var srcInt32s = array.ToArray();
-            var result = new UInt16[srcInt32s.Length * 2];
+            var srcSingles = array.ToArray();
+            var result = new UInt16[srcSingles.Length * 2];
 
             if (result.Length == 0) return result;
             unsafe
             {
                 fixed (UInt16* p = result)
                 {
-                    Marshal.Copy(srcInt32s, 0, new IntPtr(p), srcInt32s.Length);
+                    Marshal.Copy(srcSingles, 0, new IntPtr(p), srcSingles.Length);
                     return result;
                 }
             }

@@ -65,16 +65,16 @@ namespace System
             // Two words make one int. An odd count is padded with a zero word, so 3 words become 4
             // and give 2 ints.
             var size = sizeof(int) / 2;
-            var arry = new UInt16[value.Length % size != 0
+            var padded = new UInt16[value.Length % size != 0
                 ? value.Length + size - value.Length % size
                 : value.Length];
-            Array.Copy(value, arry, value.Length);
+            Array.Copy(value, padded, value.Length);
 
             //新建一个int类型的数组
-            var result = new int[arry.Length / size];
+            var result = new int[padded.Length / size];
 
             if (result.Length == 0) return result;
-            fixed (UInt16* p = arry)
+            fixed (UInt16* p = padded)
             {
                 // On a little-endian host the first word of each pair is the low half, so {1, 2}
                 // gives 0x00020001.
@@ -93,16 +93,16 @@ namespace System
             var value = array.ToArray();
             // Four words make one long. 5 words are padded with zeros to 8 and give 2 longs.
             var size = sizeof(long) / 2;
-            var arry = new UInt16[value.Length % size != 0
+            var padded = new UInt16[value.Length % size != 0
                 ? value.Length + size - value.Length % size
                 : value.Length];
-            Array.Copy(value, arry, value.Length);
+            Array.Copy(value, padded, value.Length);
 
             //新建一个long类型的数组
-            var result = new long[arry.Length / size];
+            var result = new long[padded.Length / size];
 
             if (result.Length == 0) return result;
-            fixed (UInt16* p = arry)
+            fixed (UInt16* p = padded)
             {
                 //复制ushort[]到long[]
                 Marshal.Copy(new IntPtr(p), result, 0, result.Length);
