@@ -7,13 +7,13 @@ namespace System
 {
     public static class DoubleExtensions
     {
-        public unsafe static Int16[] ToShorts(this Double value) { return new Double[] { value }.ToShorts(); }
+        public static Int16[] ToShorts(this Double value) { return new Double[] { value }.ToShorts(); }
 
         /// <summary>
         /// Each double becomes four 16-bit words copied from its raw memory in machine byte order.
         /// For example, 2 doubles give 8 shorts.
         /// </summary>
-        public unsafe static Int16[] ToShorts(this System.Collections.Generic.IEnumerable<Double> array)
+        public static Int16[] ToShorts(this IEnumerable<Double> array)
         {
             Check.NotNull(array, nameof(array));
 
@@ -34,7 +34,7 @@ namespace System
         /// <summary>
         /// The result holds four words per input double.
         /// </summary>
-        public unsafe static UInt16[] ToUShorts(this System.Collections.Generic.IEnumerable<Double> array)
+        public static UInt16[] ToUShorts(this IEnumerable<Double> array)
         {
             Check.NotNull(array, nameof(array));
 

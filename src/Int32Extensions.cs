@@ -7,13 +7,13 @@ namespace System
 {
     public static class Int32Extensions
     {
-        public unsafe static Int16[] ToShorts(this Int32 value) { return new Int32[] { value }.ToShorts(); }
+        public static Int16[] ToShorts(this Int32 value) { return new Int32[] { value }.ToShorts(); }
 
         /// <summary>
         /// Each Int32 becomes two words in machine byte order. On little-endian hardware the low
         /// word comes first, so 0x00020001 gives {1, 2}.
         /// </summary>
-        public unsafe static Int16[] ToShorts(this System.Collections.Generic.IEnumerable<Int32> array)
+        public static Int16[] ToShorts(this IEnumerable<Int32> array)
         {
             Check.NotNull(array, nameof(array));
 
@@ -34,7 +34,7 @@ namespace System
         /// <summary>
         /// The result holds two words per input Int32.
         /// </summary>
-        public unsafe static UInt16[] ToUShorts(this System.Collections.Generic.IEnumerable<Int32> array)
+        public static UInt16[] ToUShorts(this IEnumerable<Int32> array)
         {
             Check.NotNull(array, nameof(array));
 

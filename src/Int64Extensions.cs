@@ -7,13 +7,13 @@ namespace System
 {
     public static class Int64Extensions
     {
-        public unsafe static Int16[] ToShorts(this Int64 value) { return new Int64[] { value }.ToShorts(); }
+        public static Int16[] ToShorts(this Int64 value) { return new Int64[] { value }.ToShorts(); }
 
         /// <summary>
         /// Each Int64 becomes four words in machine byte order, with the least significant word
         /// first on little-endian hardware.
         /// </summary>
-        public unsafe static Int16[] ToShorts(this IEnumerable<Int64> array)
+        public static Int16[] ToShorts(this IEnumerable<Int64> array)
         {
             Check.NotNull(array, nameof(array));
 

@@ -7,13 +7,13 @@ namespace System
 {
     public static class SingleExtensions
     {
-        public unsafe static Int16[] ToShorts(this Single value) { return new Single[] { value }.ToShorts(); }
+        public static Int16[] ToShorts(this Single value) { return new Single[] { value }.ToShorts(); }
 
         /// <summary>
         /// Each single becomes two words in machine byte order, with the low word first on
         /// little-endian hardware.
         /// </summary>
-        public unsafe static Int16[] ToShorts(this System.Collections.Generic.IEnumerable<Single> array)
+        public static Int16[] ToShorts(this IEnumerable<Single> array)
         {
             Check.NotNull(array, nameof(array));
 
@@ -34,7 +34,7 @@ namespace System
         /// <summary>
         /// The result holds two words per input single.
         /// </summary>
-        public unsafe static UInt16[] ToUShorts(this System.Collections.Generic.IEnumerable<Single> array)
+        public static UInt16[] ToUShorts(this IEnumerable<Single> array)
         {
             Check.NotNull(array, nameof(array));
 
