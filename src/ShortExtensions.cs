@@ -81,9 +81,9 @@ namespace System
             // start 4 and bitCount 4 it is 0xFF0F.
             var full = ((1 << (16 - start - bitCount)) - 1);
             var empty = ((1 << start) - 1);
-            var mask = (UInt16)(full << (Byte)(start + bitCount)) | (UInt16)(0 << start) | (UInt16)empty;
-            var temp = ((UInt16)value) & ((UInt16)mask);
-            return (Int16)((UInt16)temp | ((UInt16)data << start));
+            var mask = (full << (start + bitCount)) | empty;
+            var temp = (UInt16)value & mask;
+            return (Int16)(temp | ((UInt16)data << start));
         }
     }
 }

@@ -28,7 +28,7 @@ public class ShortBitMemoryStream : IBitMemoryStream<short>
     /// <summary>
     /// 构造函数
     /// </summary>
-    public ShortBitMemoryStream() : this((short)0)
+    public ShortBitMemoryStream() : this(0)
     {
     }
 

@@ -11,9 +11,9 @@ namespace System.Collections.Generic
         {
             // A stored null, or a value of another type, fails the type test and is reported as
             // not found.
-            if (dictionary.TryGetValue(key, out var objValue) && objValue is T _T)
+            if (dictionary.TryGetValue(key, out var objValue) && objValue is T typedValue)
             {
-                value = (T)objValue;
+                value = typedValue;
                 return true;
             }
             else

@@ -32,7 +32,7 @@ namespace System.Text.Json.Converters
             // Bytes are written as a number array, so {1, 255} becomes [1,255] instead of a Base64
             // string.
             writer.WriteStartArray();
-            value.ForEach(b => writer.WriteNumberValue((int)b));
+            value.ForEach(b => writer.WriteNumberValue(b));
             writer.WriteEndArray();
         }
     }
