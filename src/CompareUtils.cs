@@ -51,9 +51,7 @@ namespace System
 
             for (Int32 i = 0; i < files1.Length; i++)
             {
-                String f1 = files1[i];
-                String f2 = files2[i];
-                if (!Compare(f1, f2)) return false;
+                if (!Compare(files1[i], files2[i])) return false;
             }
             return true;
 

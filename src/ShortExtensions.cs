@@ -26,8 +26,7 @@ namespace System
             // Widening to Int32 adds a zero high word, so the BitArray holds 32 bits. Skip and
             // Take read only the low 16.
             var bits = new BitArray(new Int16[] { value }.ToInt32s());
-            var bools = bits.OfType<Boolean>().Skip(start).Take(count).ToArray();
-            return bools;
+            return bits.OfType<Boolean>().Skip(start).Take(count).ToArray();
         }
 
         /// <summary>

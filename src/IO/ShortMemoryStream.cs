@@ -112,8 +112,7 @@ public class ShortMemoryStream : MemoryStream<short, ShortBitMemoryStream>
     /// <returns></returns>
     public ushort ReadUInt16()
     {
-        var result = ReadUInt16s(1);
-        return result[0];
+        return ReadUInt16s(1)[0];
     }
 
     /// <summary>
@@ -137,8 +136,7 @@ public class ShortMemoryStream : MemoryStream<short, ShortBitMemoryStream>
 
         Read(shorts, 0, shorts.Length);
 
-        var results = shorts.ToUShorts();
-        return results;
+        return shorts.ToUShorts();
     }
 
     /// <summary>
@@ -181,8 +179,7 @@ public class ShortMemoryStream : MemoryStream<short, ShortBitMemoryStream>
     /// <returns></returns>
     public int ReadInt32()
     {
-        var result = ReadInt32s(1);
-        return result[0];
+        return ReadInt32s(1)[0];
     }
 
     /// <summary>
@@ -204,8 +201,7 @@ public class ShortMemoryStream : MemoryStream<short, ShortBitMemoryStream>
 
         Read(shorts, 0, shorts.Length);
 
-        var results = shorts.ToInt32s();
-        return results;
+        return shorts.ToInt32s();
     }
 
     /// <summary>
@@ -248,8 +244,7 @@ public class ShortMemoryStream : MemoryStream<short, ShortBitMemoryStream>
     /// <returns></returns>
     public UInt32 ReadUInt32()
     {
-        var result = ReadUInt32s(1);
-        return result[0];
+        return ReadUInt32s(1)[0];
     }
 
     /// <summary>
@@ -271,8 +266,7 @@ public class ShortMemoryStream : MemoryStream<short, ShortBitMemoryStream>
 
         Read(shorts, 0, shorts.Length);
 
-        var results = shorts.ToUInt32s();
-        return results;
+        return shorts.ToUInt32s();
     }
 
     /// <summary>
@@ -315,8 +309,7 @@ public class ShortMemoryStream : MemoryStream<short, ShortBitMemoryStream>
     /// <returns></returns>
     public long ReadInt64()
     {
-        var result = ReadInt64s(1);
-        return result[0];
+        return ReadInt64s(1)[0];
     }
 
     /// <summary>
@@ -338,8 +331,7 @@ public class ShortMemoryStream : MemoryStream<short, ShortBitMemoryStream>
 
         Read(shorts, 0, shorts.Length);
 
-        var results = shorts.ToInt64s();
-        return results;
+        return shorts.ToInt64s();
     }
 
     /// <summary>
@@ -442,8 +434,7 @@ public class ShortMemoryStream : MemoryStream<short, ShortBitMemoryStream>
     /// <returns></returns>
     public float ReadSingle()
     {
-        var result = ReadSingles(1);
-        return result[0];
+        return ReadSingles(1)[0];
     }
 
     /// <summary>
@@ -465,8 +456,7 @@ public class ShortMemoryStream : MemoryStream<short, ShortBitMemoryStream>
 
         Read(shorts, 0, shorts.Length);
 
-        var results = shorts.ToSingles();
-        return results;
+        return shorts.ToSingles();
     }
 
     /// <summary>
@@ -538,8 +528,6 @@ public class ShortMemoryStream : MemoryStream<short, ShortBitMemoryStream>
         var shorts = new short[count];
         Read(shorts, 0, shorts.Length);
 
-        var str = shorts.GetString(encoding, isTrimEnd, trimChar);
-
-        return str;
+        return shorts.GetString(encoding, isTrimEnd, trimChar);
     }
 }
