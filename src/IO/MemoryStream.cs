@@ -79,9 +79,9 @@ public abstract class MemoryStream<T, TBitMemoryStream> where TBitMemoryStream :
         // Grows to 20% above the requested length, rounded up, so that small repeated writes do
         // not reallocate every time. For example, a request of 5000 gives 6000 slots, and a
         // request of 1 gives 2.
-        var b = new T[(long)Math.Ceiling(newLength * 1.2)];
-        Array.Copy(_buffer, b, _buffer.Length);
-        _buffer = b;
+        var newBuffer = new T[(long)Math.Ceiling(newLength * 1.2)];
+        Array.Copy(_buffer, newBuffer, _buffer.Length);
+        _buffer = newBuffer;
     }
 
     /// <summary>
@@ -109,30 +109,30 @@ public abstract class MemoryStream<T, TBitMemoryStream> where TBitMemoryStream :
         lock (_sync)
         {
             // Stays 0 for a SeekOrigin value outside the three cases, which moves to the start.
-            long base1 = 0;
+            long newPosition = 0;
             switch (loc)
             {
                 case SeekOrigin.Begin:
-                    base1 = offset;
+                    newPosition = offset;
                     break;
 
                 case SeekOrigin.Current:
-                    base1 = Position + offset;
+                    newPosition = Position + offset;
                     break;
 
                 case SeekOrigin.End:
-                    base1 = Length + offset;
+                    newPosition = Length + offset;
                     break;
             }
 
-            if (base1 < 0)
+            if (newPosition < 0)
             {
                 throw new ArgumentOutOfRangeException(nameof(offset));
             }
 
             // Assigning through the property applies the same growth and Length extension as a
             // direct set.
-            Position = base1;
+            Position = newPosition;
             if (Length < Position)
             {
                 Length = Position;

@@ -24,15 +24,15 @@ namespace System.Text
         public static int GetChineseCount(this string str)
         {
             // An empty string gives 0, and a null string throws when enumerated.
-            var reti = 0;
-            foreach (var q in str)
+            var count = 0;
+            foreach (var c in str)
             {
-                if (q.IsChinese())
+                if (c.IsChinese())
                 {
-                    reti++;
+                    count++;
                 }
             }
-            return reti;
+            return count;
         }
     }
 }

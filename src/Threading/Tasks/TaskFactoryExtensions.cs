@@ -19,10 +19,10 @@ namespace System.Threading.Tasks
         {
             // The source cancels itself after timout milliseconds. The same source is handed to
             // the action as its state, so the action can watch it or cancel early.
-            var tcs = new CancellationTokenSource(timout);
+            var cts = new CancellationTokenSource(timout);
 
             //执行可取消的异步方法
-            var task = await factory.StartNew(cancel => action.Invoke(cancel as CancellationTokenSource), tcs, tcs.Token)
+            var task = await factory.StartNew(cancel => action.Invoke(cancel as CancellationTokenSource), cts, cts.Token)
                 .ContinueWith(t => (((CancellationTokenSource)t.AsyncState).Token, t));
 
             // The continuation runs whether the work finishes, faults or is cancelled, so awaiting
@@ -39,10 +39,10 @@ namespace System.Threading.Tasks
         /// <returns></returns>
         public static async Task<(CancellationToken token, Task<TResult> task)> StartNewCancellable<TResult>(this TaskFactory factory, Func<CancellationTokenSource, TResult> func, int timout)
         {
-            var tcs = new CancellationTokenSource(timout);
+            var cts = new CancellationTokenSource(timout);
 
             //执行可取消的异步方法
-            var task = await factory.StartNew(cancel => func.Invoke(cancel as CancellationTokenSource), tcs, tcs.Token)
+            var task = await factory.StartNew(cancel => func.Invoke(cancel as CancellationTokenSource), cts, cts.Token)
                 .ContinueWith(t => (((CancellationTokenSource)t.AsyncState).Token, t));
 
             // As above, check the task's status before reading its Result.
