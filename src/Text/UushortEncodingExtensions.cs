@@ -1,5 +1,3 @@
-using Buffer = System.Runtime.InteropServices.Marshal;
-
 namespace System.Text
 {
     /// <summary>
@@ -14,7 +12,7 @@ namespace System.Text
         /// <param name="encoding">编码</param>
         /// <param name="paddingChar">填充长度为偶数的字符</param>
         /// <returns>返回无符号的补码类型</returns>
-        public static unsafe UInt16[] GetUShorts(this string str, Encoding encoding = null, char paddingChar = ' ')
+        public static UInt16[] GetUShorts(this string str, Encoding encoding = null, char paddingChar = ' ')
         {
             // Without expectedLength, the word count follows from the string alone. With ASCII
             // that is the length rounded up to even, then halved.
